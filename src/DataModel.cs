@@ -308,7 +308,7 @@ namespace WoodStockImportTool
                     else
                     {
                         prev = cur;
-                        // The best run is only recorded when a run breaks.
+                        // The best run is recorded when a run breaks, and after the last row.
                         if (num > currNum)
                             currNum = num;
                         num = 0;
@@ -318,6 +318,8 @@ namespace WoodStockImportTool
                 }
 
             }
+            if (num > currNum)
+                currNum = num;
 
             // A run count above 150 is capped at 150. Otherwise one is added, so values A, A, A, B
             // give currNum 2 and 3 aggregate columns.

@@ -189,6 +189,13 @@ namespace WoodStockImportTool
             newWoodStock.setProgress += new SetProgress(newWoodStock_setProgress);
             newWoodStock.taskMessage += new TaskMessage(newWoodStock_taskMessage);
             newWoodStock.tableChanged += new TableChanged(newWoodStock_tableChanged);
+            newWoodStock.pauseAndPrompt += new PauseAndPrompt(newWoodStock_pauseAndPrompt);
+        }
+
+        public void newWoodStock_pauseAndPrompt(String message)
+        {
+            // Invoke holds the import thread until the user has answered the prompt on the UI thread.
+            this.Invoke((MethodInvoker) delegate { System.Windows.Forms.MessageBox.Show(message, "WoodStock Conversion Tool"); });
         }
 
         //handlers for the Messages
@@ -265,7 +272,7 @@ namespace WoodStockImportTool
             {
                 newWoodStock_message("You must have at a minimum the Yields and Themes table to continue. These are required for all operations");
             }
-            checkedListBox1.Update();
+            checkedListBox1.Refresh();
         }
 
         private void radioButton2_CheckedChanged(object sender, System.EventArgs e)
@@ -303,6 +310,7 @@ namespace WoodStockImportTool
         public void messageBoxHandler()
         {
             System.Windows.Forms.MessageBox.Show(message ?? "","WoodStock Conversion Tool");
+            this.Enabled = true;
             this.FindForm().Close();
 
         }
@@ -348,6 +356,8 @@ namespace WoodStockImportTool
         {
             // Disabling the form keeps a second import from starting while this one runs.
             this.Enabled = false;
+            // Only the tables left checked are imported.
+            inputTables.RemoveAll(delegate(String t) { return !checkedListBox1.CheckedItems.Contains(t); });
             newWorkerThread = new Thread(new ThreadStart(threadStart));
             newWorkerThread.Start();
             timer1.Start();

@@ -7,7 +7,7 @@ namespace WoodStockImportTool
 
 {
     /// <summary>
-    /// Event signatures the import raises; SITDialog subscribes to all four.
+    /// Event signatures the import raises; SITDialog subscribes to all four, and to PauseAndPrompt.
     /// </summary>
     public delegate void Message(String Message);
     public delegate void SetProgress(int progress);
