@@ -178,6 +178,8 @@ namespace WoodStockImportTool
             label2.Text = WoodStockInputPath;
             inputPath = WoodStockInputPath;
             newWoodStock = new WoodStock();
+            // The scan reports back through Invoke and BeginInvoke, which need the window handle.
+            CreateHandle();
             // The table scan starts before the handlers below are registered and before the
             // default mode is set; setting radioButton1 fires its CheckedChanged and sets
             // classType to 0.
