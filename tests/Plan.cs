@@ -91,8 +91,7 @@ static class Plan
 
     public static string Rows(DataTable table)
     {
-        return string.Join("|", table.Rows.Cast<DataRow>().Where(r => r.RowState != DataRowState.Deleted)
-            .Select(r => string.Join(" ", r.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
+        return string.Join("|", table.Rows.Cast<DataRow>().Select(r => string.Join(" ", r.ItemArray.Select(v => Convert.ToString(v, CultureInfo.InvariantCulture)))));
     }
 
     public static WoodStock Listen(WoodStock woodStock, List<string> messages)
