@@ -363,15 +363,13 @@ namespace WoodStockImportTool
                 dbt.ExecuteNonQuery(dbpath, ageClasses);
                 dbt.ExecuteNonQuery(dbpath, classifier);
             }
-            catch (Exception u)
+            catch (Exception)
             {
-                // Wrapping the failure discards the original message and keeps only its stack
-                // trace text.
-                throw new Exception("Query failed...please restart the program if possible." + u.StackTrace);
+                // The caller reports the failure as a locked database.
+                return false;
             }
 			
 			
-            // Always true; failures surface only as the exception above.
             return true;
         }
 

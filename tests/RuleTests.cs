@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using Global;
 using WoodStockImportTool;
 using Xunit;
 
@@ -110,6 +111,19 @@ public class RuleTests
             string.Join(" ", Plan.Read(path, "PRAGMA table_info(SIT_Inventory)").Rows.Cast<DataRow>().Select(r => r["name"] + ":" + r["type"].ToString().ToLowerInvariant())));
         Assert.Equal("THEME1", Plan.Read(path, "SELECT * FROM SIT_Yields").Columns[0].ColumnName);
         Assert.Equal(7, Plan.Read(path, "SELECT name FROM sqlite_master").Rows.Count);
+    }
+
+    [Fact]
+    public void ConversionReportsAnOutputThatCannotBeWritten()
+    {
+        string path = Plan.Make(Plan.Model());
+        Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(path), "planoutput.mdb"));
+        List<string> messages = new List<string>();
+        bool converted;
+        using (Plan.Answer(null))
+            converted = Plan.Listen(new WoodStock(), messages).startImport(path, 0, new ArrayList(Plan.Inputs), true);
+        Assert.False(converted);
+        Assert.Equal(StringUtilities.GetStringResource("witLockedDataBase"), messages.Last());
     }
 
     [Fact]
