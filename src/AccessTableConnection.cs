@@ -111,13 +111,14 @@ namespace WoodStockImportTool
             if (dtRowsChanged != null)
             {
                 numrows = dtRowsChanged.Rows.Count;
+                rowNum = 0;
                 if (numrows > 0)
                 {
                     task = "Updating " + numrows + " rows of data in database: " + path + " table: " + table;
                     woodStock.updateTask(task);
-                    // A fresh GetChanges copy is passed, so AcceptChanges runs on that copy and
-                    // AccessTable keeps its row states afterwards.
-                    accessOleAdapter.Update(AccessTable.GetChanges());
+                    // AccessTable itself is passed, so the rows written are accepted and a later
+                    // Update does not send them again.
+                    accessOleAdapter.Update(AccessTable);
                     task = "";
                 }
             }
@@ -130,8 +131,7 @@ namespace WoodStockImportTool
         /// <param name="args"> any arguments need to process event </param>
         protected void OnRowUpdated(object sender, OleDbRowUpdatedEventArgs args)
         {
-            // rowNum is never reset between updates, so a second Update on the same instance
-            // starts counting above zero.
+            // rowNum is reset at the start of each Update.
             rowNum++;
 
             if (numrows > 0)

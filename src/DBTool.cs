@@ -37,10 +37,16 @@ namespace WoodStockImportTool
             OleDbCommand ResultSetComm = new OleDbCommand("SELECT * FROM [" + tablename + "]", Conn);
 
             OleDbDataAdapter ResultSetDataAdapter = new OleDbDataAdapter(ResultSetComm);
-            ResultSetDataAdapter.Fill(Result);
-            // The adapter only needs the open connection while Fill runs, so it is closed straight
-            // afterwards and the DataTable stays detached.
-            Conn.Close();
+            try
+            {
+                ResultSetDataAdapter.Fill(Result);
+            }
+            finally
+            {
+                // The adapter only needs the open connection while Fill runs, so it is closed
+                // straight afterwards, also when Fill fails, and the DataTable stays detached.
+                Conn.Close();
+            }
 
             return Result;
         }
@@ -65,8 +71,14 @@ namespace WoodStockImportTool
             OleDbCommand ResultSetComm = new OleDbCommand(SelectQuery, Conn);
 
             OleDbDataAdapter ResultSetDataAdapter = new OleDbDataAdapter(ResultSetComm);
-            ResultSetDataAdapter.Fill(Result);
-            Conn.Close();
+            try
+            {
+                ResultSetDataAdapter.Fill(Result);
+            }
+            finally
+            {
+                Conn.Close();
+            }
 
             return Result;
         }
@@ -79,8 +91,6 @@ namespace WoodStockImportTool
         /// <returns>True if the table was found, false otherwise</returns>
         public Boolean DoesTableExistInAccessDB(string targetTable, string dbPath)
         {
-            // Each call opens its own connection and does not close it, so repeated checks hold
-            // several connections to the file.
             String connectionString = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + dbPath + ";";
             OleDbConnection con = new OleDbConnection(connectionString);
 
@@ -97,11 +107,12 @@ namespace WoodStockImportTool
 
             // get the table list and their requested info;
             DataTable dtTables = con.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+            con.Close();
             foreach (DataRow rowDr in dtTables.Rows)
             {
-                // Column 2 of the schema table is TABLE_NAME. CompareTo is case- and
-                // culture-sensitive, so "areas" does not match "Areas".
-                if (targetTable.CompareTo(rowDr[2]) == 0)
+                // Column 2 of the schema table is TABLE_NAME. Access names ignore case, so "areas"
+                // matches "Areas".
+                if (String.Compare(targetTable, rowDr[2].ToString(), StringComparison.OrdinalIgnoreCase) == 0)
                     return true;
             }
 
@@ -127,8 +138,14 @@ namespace WoodStockImportTool
             // runs the statement.
             OleDbDataAdapter NonDataAdapter = new OleDbDataAdapter(NonComm);
             OleDbCommandBuilder NonBuilder = new OleDbCommandBuilder(NonDataAdapter);
-            NonComm.ExecuteNonQuery();
-            Conn.Close();
+            try
+            {
+                NonComm.ExecuteNonQuery();
+            }
+            finally
+            {
+                Conn.Close();
+            }
         }
 
 
@@ -164,10 +181,9 @@ namespace WoodStockImportTool
             }
             catch (Exception exp)
             {
-                // The message is built but never shown or logged; the only visible result is the
-                // -1 return.
                 string errMess = "While counting the rows in " + tableName + " in database " + dbpath + " this error occured: ";
                 errMess += exp.Message;
+                Console.WriteLine(errMess);
             }
 
             Conn.Close();
@@ -194,15 +210,14 @@ namespace WoodStockImportTool
         private static void CompactAccessDB(string connectionString, string mdwfilename)
         {
             object JetEngine = Activator.CreateInstance(Type.GetTypeFromProgID("JRO.JetEngine"));
-            // Compacts into a fixed temporary file at the root of C:, so that path must be
-            // writable and not already in use.
-            object[] args = new object[] { connectionString, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=C:\\tempdb.mdb;Jet OLEDB:Engine Type=5" };
+            // Compacts into a new temporary file beside the database, on the same drive, so that
+            // the replace below keeps the original until the compacted copy is in place.
+            string tempdb = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(mdwfilename)), Guid.NewGuid().ToString() + ".mdb");
+            object[] args = new object[] { connectionString, "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + tempdb + ";Jet OLEDB:Engine Type=5" };
             //Compact Access Database(MDW)
             JetEngine.GetType().InvokeMember("CompactDatabase", System.Reflection.BindingFlags.InvokeMethod, null, JetEngine, args);
-            //Delete Old Database(MDW)
-            System.IO.File.Delete(mdwfilename);
-            //Copy Compact Access Database(MDW)
-            System.IO.File.Move("C:\\tempdb.mdb", mdwfilename);
+            //Replace Old Database(MDW) with Compact Access Database(MDW)
+            System.IO.File.Replace(tempdb, mdwfilename, null);
             //Release Resources  
             System.Runtime.InteropServices.Marshal.ReleaseComObject(JetEngine);
             JetEngine = null;

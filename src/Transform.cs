@@ -322,6 +322,9 @@ namespace WoodStockImportTool
                     if(!htDistTypesLookup.Contains(sourceRow[0].ToString()))
                         htDistTypesLookup.Add(sourceRow[0].ToString(), types[0].ToString());
                 }
+                // A Wild Fire action takes the default type 1.
+                else if (!htDistTypesLookup.Contains(sourceRow[0].ToString()))
+                    htDistTypesLookup.Add(sourceRow[0].ToString(), "1");
             }
         }
 
@@ -356,7 +359,7 @@ namespace WoodStockImportTool
                 newRow["Efficiency"]    = 1;
                 newRow["SortType"]      = 3; //3 means order by value
                 newRow["TargetType"]    = "A";
-                newRow["Target"]        = Convert.ToDouble(sourceRow[numClassifiers + 1])/5;
+                newRow["Target"]        = Convert.ToDouble(sourceRow[numClassifiers + 1])/numYearsInAgeClass;
                 // When no disturbance type has the action name, the event is written with "Not
                 // Found".
                 distType = findDistType(sourceRow);
@@ -428,8 +431,8 @@ namespace WoodStockImportTool
                     newDataRow[columnCounter++] = maxAge;     //SWMax
                     newDataRow[columnCounter++] = minAge;     //HWMin
                     newDataRow[columnCounter++] = maxAge;     //HWMax
-                    // Needs fillDistTypes to have run. An action name missing from the lookup
-                    // makes the indexer return null, and ToString then throws.
+                    // Needs fillDistTypes to have run. An action name missing from the Actions
+                    // table makes the indexer return null, and ToString then throws.
                     newDataRow[columnCounter++] = htDistTypesLookup[sourceRow[1].ToString()].ToString();   //DistType
                     for (int i = 0; i < numClassifiers + 2; i++)
                     {
@@ -557,15 +560,15 @@ namespace WoodStockImportTool
 
         public String findDistType(DataRow sourceEventsRow)
         {
-            // Returns the ID, as a string, of the first type whose name matches. Returns null when
-            // none does.
+            // Returns the ID, as a string, of the first type whose name matches, or the default
+            // type 1 for a Wild Fire action. Returns null when none does.
             string strName = sourceEventsRow[numClassifiers + 2].ToString();
             foreach (DataRow distTypesRow in destData.Tables["SIT_DisturbanceTypes"].Rows)
                 {
                     if(strName.CompareTo(distTypesRow[1].ToString())==0)
                         return distTypesRow[0].ToString();
                 }
-            return null;	
+            return (string)htDistTypesLookup[strName];	
         }
            
     }

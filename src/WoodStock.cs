@@ -84,6 +84,8 @@ namespace WoodStockImportTool
             // call.
             calculateFileSize(this.inputPath);
             newDataSet = Import(inputTables, this.inputPath);
+            if (newDataSet == null)
+                return false;
             // This local shadows the destDataSet field; Transform fills this local, which is
             // merged into the field later.
             DataSet destDataSet = new DataSet();
@@ -111,6 +113,9 @@ namespace WoodStockImportTool
             string speciesThemeSelection = selectTheme.SpeciesTheme;
             int speciesThemeSelectionIndex = selectTheme.SpeciesThemeIndex;
             DataModel dm = new DataModel(newDataSet, destDataSet, exportConst);
+            // DataModel adds no tables when it cannot read Themes or Yields.
+            if (destDataSet.Tables.Count == 0)
+                return false;
             this.numClassifiers = dm.getClassifierNum();
             this.ageClassNum = dm.getAgeClassNum();
             Transform transform = new Transform(this, newDataSet, destDataSet, dm.getPeriodSize(),
@@ -122,7 +127,9 @@ namespace WoodStockImportTool
             GC.WaitForPendingFinalizers();
             // When box is false, the original input file itself becomes the output target.
             outputPath = CloneTemplateDb(this.inputPath, box);
-            if (!generateOutputColumns(outputPath, exportNames, destDataSet))
+            if (outputPath == null)
+                return false;
+            if (!generateOutputColumns(outputPath, exportConst, destDataSet))
             {
                 updateMessage(String.Format(StringUtilities.GetStringResource("witLockedDataBase")));
                 return false;
@@ -131,6 +138,8 @@ namespace WoodStockImportTool
             // Replaces tableConnections with connections to the output tables, which is what
             // export later updates.
             this.destDataSet = Import(AexportNames, outputPath);
+            if (this.destDataSet == null)
+                return false;
             try
             {
                 // preserveChanges is false and missing columns are added, so the merged rows show
@@ -139,10 +148,10 @@ namespace WoodStockImportTool
             }
             catch (Exception exp)
             {
-                // A failed merge is reported but does not stop the import; export still runs on
-                // whatever was merged.
+                // A failed merge is reported and stops the import before export.
                 updateTask("Error during the DataBase merging you must try again " + exp.Message);
                 updateMessage(StringUtilities.GetStringResource("witMergingError"));
+                return false;
             }
             
             try
@@ -165,7 +174,7 @@ namespace WoodStockImportTool
         /// <summary>
         /// This method copies and clears the database in the same folder as the original
         /// </summary>
-        /// <returns> A string of that full path + Output to the new db file</returns>
+        /// <returns> A string of that full path + Output to the new db file, or null when the copy fails</returns>
         public string CloneTemplateDb(string inputPath, Boolean box)
         {
             string outputFile = inputPath;
@@ -197,12 +206,16 @@ namespace WoodStockImportTool
                         Console.WriteLine("New Db file created successfully\n");
                     }
                     else
+                    {
                         updateTask("File not found");
+                        return null;
+                    }
                 }
                 catch (Exception)
                 {
                     // Throws if nobody has subscribed to the message event.
                     message(StringUtilities.GetStringResource("witTemplateCopyError"));
+                    return null;
                 }
             }
             return outputFile;
@@ -245,13 +258,18 @@ namespace WoodStockImportTool
                     ds.Tables.Add(tableConnections[i++].FillTable());
                 }
 
-                // Stops one short of the end, so the last connection is left open.
-                for (i = 0; i < tableConnections.Length - 1; i++)     // close connections
+                for (i = 0; i < tableConnections.Length; i++)     // close connections
                     tableConnections[i].CloseConnection();
             }
             catch (Exception)
             {
                 Console.WriteLine(StringUtilities.GetStringResource("witErrorDuringInitialImport"));            // some error occurred
+                // A partial set would fail later, so the caller gets none, and the connections
+                // opened so far are closed.
+                foreach (AccessTableConnection connection in tableConnections)
+                    if (connection != null)
+                        connection.CloseConnection();
+                return null;
             }
             return ds;
         }
@@ -343,8 +361,8 @@ namespace WoodStockImportTool
 			// Drop the tables if needs be
             try
             {
-                // Only the tables being exported are dropped, but all seven are created again
-                // below, so a leftover table outside exportNames makes its CREATE fail.
+                // startImport passes all seven names, so a leftover table of an earlier run is
+                // dropped too before all seven are created again below.
                 for (int i = 0; i < exportNames.Length; i++)
                 {
                     if (dbt.DoesTableExistInAccessDB(exportNames[i], dbpath))

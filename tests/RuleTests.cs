@@ -127,13 +127,14 @@ public class RuleTests
     }
 
     [Fact]
-    public void ImportReportsATableThatIsMissing()
+    public void ConversionReportsATableThatIsMissing()
     {
-        DataSet themes = Plan.Model();
-        themes.Tables.Remove("Areas");
+        DataSet model = Plan.Model();
+        model.Tables.Remove("Areas");
+        string path = Plan.Make(model);
         List<string> messages = new List<string>();
-        DataSet read = Plan.Listen(new WoodStock(), messages).Import(new ArrayList { "Themes", "Areas" }, Plan.Make(themes));
-        Assert.Equal(9, read.Tables["Themes"].Rows.Count);
+        Assert.False(Plan.Listen(new WoodStock(), messages).startImport(path, 0, new ArrayList(Plan.Inputs), true));
         Assert.StartsWith("Failed to find Areas the import will not be complete.", Assert.Single(messages));
+        Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(path), "planoutput.mdb")));
     }
 }
