@@ -487,19 +487,19 @@ namespace WoodStockImportTool
                     // species go right after the species header and are added once.
                     if(GenericHardwoodNeeded && lastId-1 == SpeciesThemeIndex)
                        {
-                        DataRow dr = destData.Tables[tableNames[6]].NewRow();
+                        DataRow dr = destData.Tables[tableNames[CLASSIFIERS]].NewRow();
                         dr[0] = sourceRow[0];
                         dr[1] = "GenericHardwood";
                         dr[2] = "GenericHardwood";
-                        destData.Tables[tableNames[6]].Rows.Add(dr);
+                        destData.Tables[tableNames[CLASSIFIERS]].Rows.Add(dr);
                         GenericHardwoodNeeded=false;
                        }
                     if(GenericSoftwoodNeeded && lastId-1 == SpeciesThemeIndex){
-                        DataRow dr = destData.Tables[tableNames[6]].NewRow();
+                        DataRow dr = destData.Tables[tableNames[CLASSIFIERS]].NewRow();
                         dr[0] = sourceRow[0];
                         dr[1] = "GenericSoftwood";
                         dr[2] = "GenericSoftwood";
-                        destData.Tables[tableNames[6]].Rows.Add(dr);
+                        destData.Tables[tableNames[CLASSIFIERS]].Rows.Add(dr);
                         GenericSoftwoodNeeded=false;
                     }
                 }
