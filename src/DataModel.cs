@@ -10,7 +10,7 @@ namespace WoodStockImportTool
 
         private  int numClassifiers = -1;
         private  int periodSize = -1;
-        private  int numAgggregate =-1;
+        private  int numAggregate =-1;
         private  int ageClassNum = -1;
         private DataSet destDataSet;
         private DataSet sourceDataSet;
@@ -19,7 +19,7 @@ namespace WoodStockImportTool
         /// <summary>
         /// Indexes into tableNames, so the caller must pass at least seven names in this order.
         /// </summary>
-        private const int AGE_CLASS = 0, TRANSITIONS = 1, YIELDS = 2, INVENTORY = 3, EVENTS = 4, DISTRURBANCES = 5, CLASSIFIERS = 6;
+        private const int AGE_CLASS = 0, TRANSITIONS = 1, YIELDS = 2, INVENTORY = 3, EVENTS = 4, DISTURBANCES = 5, CLASSIFIERS = 6;
 
        //constructor.. takes a source DataSet and destination Dataset
         public DataModel(DataSet sourceDataSet, DataSet destData, String [] tableNames)
@@ -57,7 +57,7 @@ namespace WoodStockImportTool
             DataTable yieldTable = new DataTable(this.tableNames[YIELDS]);
             DataTable invTable = new DataTable(this.tableNames[INVENTORY]);
             DataTable eventTable = new DataTable(this.tableNames[EVENTS]);
-            DataTable distTable = new DataTable(this.tableNames[DISTRURBANCES]);
+            DataTable distTable = new DataTable(this.tableNames[DISTURBANCES]);
             DataTable classifierTable = new DataTable(this.tableNames[CLASSIFIERS]);
             
             //Create columns for the Desination Dataset tables....
@@ -191,8 +191,8 @@ namespace WoodStockImportTool
                 classifierTable.Columns.Add("ClassifierValueID");
                 classifierTable.Columns.Add("Name");
                 i = 1;
-                // One Child column per aggregate slot, Child1..ChildM with M = numAgggregate.
-                while (i <= numAgggregate)
+                // One Child column per aggregate slot, Child1..ChildM with M = numAggregate.
+                while (i <= numAggregate)
                 {
                     classifierTable.Columns.Add("Child" + i);
                     ++i;
@@ -270,10 +270,10 @@ namespace WoodStockImportTool
         {
             
                 // Throws on an empty Yields table. The constructor's catch absorbs that.
-                DataRow temp1 = sourceDataSet.Tables["Yields"].Rows[0];
+                DataRow firstRow = sourceDataSet.Tables["Yields"].Rows[0];
                 // Column numClassifiers + 2 of the first Yields row is read as the period size.
                 // With 3 classifiers that is column 5.
-                periodSize = Convert.ToInt32(temp1[numClassifiers + 2]);
+                periodSize = Convert.ToInt32(firstRow[numClassifiers + 2]);
         
         }
         public int getPeriodSize()
@@ -325,17 +325,17 @@ namespace WoodStockImportTool
             // give currNum 2 and 3 aggregate columns.
             if (currNum > 150)
             {
-                numAgggregate = 150;
+                numAggregate = 150;
             }
             else
             {
-                numAgggregate = ++currNum;
+                numAggregate = ++currNum;
             }
         }
         //gets the number of aggregates.
         public int getAggregate()
         {
-            return numAgggregate;
+            return numAggregate;
         }
     }
 }

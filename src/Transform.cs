@@ -21,7 +21,7 @@ namespace WoodStockImportTool
         private const int YIELDS         = 2;
         private const int INVENTORY      = 3;
         private const int EVENTS         = 4;
-        private const int DISTRURBANCES  = 5;
+        private const int DISTURBANCES   = 5;
         private const int CLASSIFIERS    = 6;
         private Hashtable htDistTypesLookup = new Hashtable();
 
@@ -305,19 +305,19 @@ namespace WoodStockImportTool
             int distTypeID=1;  
             DataRow types;
 
-            types = destData.Tables[tableNames[DISTRURBANCES]].NewRow();
+            types = destData.Tables[tableNames[DISTURBANCES]].NewRow();
             types[0] = distTypeID++;
             types[1] = Global.StringUtilities.GetStringResource("tblDisturbanceTypeDefault_DistTypeID_1_DistTypeName");
-            destData.Tables[tableNames[DISTRURBANCES]].Rows.Add(types);
+            destData.Tables[tableNames[DISTURBANCES]].Rows.Add(types);
             foreach (DataRow sourceRow in sourceData.Tables["Actions"].Rows)
             {
-                types = destData.Tables[tableNames[DISTRURBANCES]].NewRow();
+                types = destData.Tables[tableNames[DISTURBANCES]].NewRow();
                 types[0] = distTypeID++;
                 types[1] = sourceRow[0];
                 types[2] = sourceRow[2];
                 if (types[2].ToString().CompareTo("Wild Fire")!=0)
                 {
-                    destData.Tables[tableNames[DISTRURBANCES]].Rows.Add(types);
+                    destData.Tables[tableNames[DISTURBANCES]].Rows.Add(types);
                     // With duplicate action names, the lookup keeps the ID of the first one.
                     if(!htDistTypesLookup.Contains(sourceRow[0].ToString()))
                         htDistTypesLookup.Add(sourceRow[0].ToString(), types[0].ToString());
@@ -402,8 +402,8 @@ namespace WoodStockImportTool
                 if (sourceRow[0].ToString().CompareTo("SOURCE") == 0)
                 {
                
-                for (int operation = 2; operation < numClassifiers+2; operation++)
-                    source[operation] = sourceRow[operation].ToString();
+                for (int column = 2; column < numClassifiers+2; column++)
+                    source[column] = sourceRow[column].ToString();
                         
                     if(sourceRow[numClassifiers+2].ToString() != "")
                     {
@@ -548,10 +548,10 @@ namespace WoodStockImportTool
         //used in debuggin tranfomr when called it will print ot the console the table that was just added starting from row 0
         public void printTable(DataTable newTable)
         {
-            int numRows = newTable.Columns.Count;
+            int numColumns = newTable.Columns.Count;
             foreach (DataRow dRow in newTable.Rows)
             {
-                for (int i = 0; i < numRows; i++)
+                for (int i = 0; i < numColumns; i++)
                 {
                     Console.WriteLine("Table contains: "+dRow[i]);
                 }
