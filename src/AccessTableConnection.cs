@@ -138,7 +138,7 @@ namespace WoodStockImportTool
             {
                 // Float division gives a whole percentage, so for 37 of 150 rows the result is
                 // (int)(0.2467 * 100) = 24.
-                PercentageCompletion = (int)(((float)rowNum / (float)numrows) * 100d);
+                PercentageCompletion = (int)(((float)rowNum / numrows) * 100d);
                 woodStock.updateProgress(PercentageCompletion);
             }
         }

@@ -134,10 +134,6 @@ namespace WoodStockImportTool
 
             OleDbCommand NonComm = new OleDbCommand(NonQuery, Conn);
 
-            // The adapter and builder are not used by ExecuteNonQuery; only the command itself
-            // runs the statement.
-            OleDbDataAdapter NonDataAdapter = new OleDbDataAdapter(NonComm);
-            OleDbCommandBuilder NonBuilder = new OleDbCommandBuilder(NonDataAdapter);
             try
             {
                 NonComm.ExecuteNonQuery();

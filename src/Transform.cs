@@ -124,17 +124,16 @@ namespace WoodStockImportTool
             for (int i = 0; i < numAges; i++)
             {
                 DataRow newRow = destData.Tables[tableNames[AGE_CLASS]].NewRow();
-                newRow[0]      = Convert.ToInt32(i);
+                newRow[0]      = i;
 
-                int age  = i;
-                if (age == 0)
+                if (i == 0)
                 {
-                    newRow[1] = Convert.ToInt32(0);
+                    newRow[1] = 0;
                 }
                 else
                 {
                     // Age class 0 has length 0; every other class spans numYearsInAgeClass years.
-                    newRow[1] = Convert.ToInt32(numYearsInAgeClass);
+                    newRow[1] = numYearsInAgeClass;
                 }
                 
                 destData.Tables[tableNames[AGE_CLASS]].Rows.Add(newRow);

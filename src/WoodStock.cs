@@ -110,7 +110,6 @@ namespace WoodStockImportTool
             // Modal, so the transform does not start until a species theme has been chosen.
             selectTheme.ShowDialog();
 
-            string speciesThemeSelection = selectTheme.SpeciesTheme;
             int speciesThemeSelectionIndex = selectTheme.SpeciesThemeIndex;
             DataModel dm = new DataModel(newDataSet, destDataSet, exportConst);
             // DataModel adds no tables when it cannot read Themes or Yields.
@@ -131,7 +130,7 @@ namespace WoodStockImportTool
                 return false;
             if (!generateOutputColumns(outputPath, exportConst, destDataSet))
             {
-                updateMessage(String.Format(StringUtilities.GetStringResource("witLockedDataBase")));
+                updateMessage(StringUtilities.GetStringResource("witLockedDataBase"));
                 return false;
             }
 
